@@ -1,0 +1,341 @@
+// A stand-in for the Unity engine, not the engine: only the members that the game's scripts in
+// src/ call, and what a host needs to run them (class Engine). Sound, animation and drawing are
+// one console line each, headed by the engine's clock.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	/// <summary>The host's side: prefabs, levels, contacts and the frame loop.</summary>
+	public static class Engine
+	{
+		class Routine
+		{
+			public MonoBehaviour owner;
+			public IEnumerator steps;
+			public double due;
+			public int frame;
+		}
+
+		internal static readonly List<GameObject> objects = new List<GameObject> ();
+		internal static readonly List<GameObject> doomed = new List<GameObject> ();
+		internal static int? nextLevel;
+		internal static double clock;
+		static readonly List<(GameObject, GameObject)> contacts = new List<(GameObject, GameObject)> ();
+		static readonly List<Routine> routines = new List<Routine> ();
+		static readonly Dictionary<int, Action> levels = new Dictionary<int, Action> ();
+		static int frame;
+
+		/// <summary>The live objects of the running level.</summary>
+		public static IReadOnlyList<GameObject> Objects => objects;
+
+		/// <summary>An object kept out of the level: no messages, not found by Find, kept through level loads.</summary>
+		public static GameObject Prefab (string name) => new GameObject (name, false);
+
+		public static void Level (int index, Action build) => levels[index] = build;
+
+		/// <summary>Removes every live object and builds level <paramref name="index"/>.</summary>
+		public static void Load (int index)
+		{
+			objects.Clear ();
+			doomed.Clear ();
+			contacts.Clear ();
+			routines.Clear ();
+			nextLevel = null;
+			Print ("loaded level " + index);
+			levels[index] ();
+		}
+
+		/// <summary>Says that two objects touch; both get the message in the next frame's physics step.</summary>
+		public static void Touch (GameObject a, GameObject b) => contacts.Add ((a, b));
+
+		/// <summary>Runs one frame, <paramref name="seconds"/> long.</summary>
+		public static void Frame (float seconds)
+		{
+			frame++;
+			Time.deltaTime = seconds;
+			foreach (var script in Scripts ().Where (s => !s.started)) {
+				script.started = true;
+				script.Send ("Start");
+			}
+			foreach (var script in Scripts ())
+				script.Send ("FixedUpdate");
+			foreach (var (a, b) in contacts.Where (c => objects.Contains (c.Item1) && objects.Contains (c.Item2))) {
+				bool trigger = a.GetComponent<Collider> ().isTrigger || b.GetComponent<Collider> ().isTrigger;
+				Contact (a, b, trigger);
+				Contact (b, a, trigger);
+			}
+			contacts.Clear ();
+			foreach (var script in Scripts ())
+				script.Send ("Update");
+			foreach (var routine in routines.Where (r => r.frame < frame && clock + 1e-4 >= r.due).ToList ())
+				Step (routine);
+			foreach (var gone in doomed.Distinct ().Where (objects.Contains).ToList ()) {
+				objects.Remove (gone);
+				routines.RemoveAll (r => r.owner.gameObject == gone);
+				Print ("removed " + gone.name);
+			}
+			doomed.Clear ();
+			if (nextLevel.HasValue)
+				Load (nextLevel.Value);
+			clock += seconds;
+		}
+
+		internal static void Print (string line) => Console.WriteLine ($"{clock,7:F2}  {line}");
+
+		internal static void Step (MonoBehaviour owner, IEnumerator steps) => Step (new Routine { owner = owner, steps = steps });
+
+		static void Step (Routine routine)
+		{
+			routines.Remove (routine);
+			if (!routine.steps.MoveNext ())
+				return;
+			routine.due = clock + ((routine.steps.Current as WaitForSeconds)?.seconds ?? 0);
+			routine.frame = frame;
+			routines.Add (routine);
+		}
+
+		static List<MonoBehaviour> Scripts () => objects.SelectMany (o => o.components.OfType<MonoBehaviour> ()).ToList ();
+
+		static void Contact (GameObject self, GameObject other, bool trigger)
+		{
+			foreach (var script in self.components.OfType<MonoBehaviour> ().ToList ()) {
+				if (trigger)
+					script.Send ("OnTriggerEnter", other.GetComponent<Collider> ());
+				else
+					script.Send ("OnCollisionEnter", new Collision (other));
+			}
+		}
+	}
+
+	public class Object
+	{
+		public string name { get; set; }
+
+		/// <summary>A live copy of a GameObject named "name(Clone)", its components' fields copied.</summary>
+		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
+		{
+			var source = (GameObject)original;
+			var copy = new GameObject (source.name + "(Clone)") { tag = source.tag };
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
+			foreach (var component in source.components.Skip (1))
+				copy.components.Add (component.CopyTo (copy));
+			Engine.Print ($"spawned {copy.name} at {position}");
+			foreach (var script in copy.components.OfType<MonoBehaviour> ())
+				script.Send ("Awake");
+			return copy;
+		}
+
+		/// <summary>Removes a GameObject at the end of the frame, with its coroutines.</summary>
+		public static void Destroy (Object obj) => Engine.doomed.Add ((GameObject)obj);
+	}
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component> ();
+
+		public string tag { get; set; } = "Untagged";
+
+		public Transform transform => (Transform)components[0];
+
+		public GameObject (string name) : this (name, true)
+		{
+		}
+
+		internal GameObject (string name, bool live)
+		{
+			this.name = name;
+			AddComponent<Transform> ();
+			if (live)
+				Engine.objects.Add (this);
+		}
+
+		public T AddComponent<T> () where T : Component, new()
+		{
+			var component = new T { gameObject = this };
+			components.Add (component);
+			if (Engine.objects.Contains (this))
+				(component as MonoBehaviour)?.Send ("Awake");
+			return component;
+		}
+
+		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault ();
+
+		public static GameObject Find (string name) => Engine.objects.Find (o => o.name == name);
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+
+		public Transform transform => gameObject.transform;
+
+		public T GetComponent<T> () => gameObject.GetComponent<T> ();
+
+		internal Component CopyTo (GameObject owner)
+		{
+			var copy = (Component)MemberwiseClone ();
+			copy.gameObject = owner;
+			return copy;
+		}
+	}
+
+	public class Transform : Component
+	{
+		public Vector3 position;
+		public Quaternion rotation = Quaternion.Euler (0, 0, 0);
+	}
+
+	public class MonoBehaviour : Component
+	{
+		internal bool started;
+
+		public void StartCoroutine (IEnumerator routine) => Engine.Step (this, routine);
+
+		/// <summary>Calls this script's method of that name, private ones too, where it has one.</summary>
+		internal void Send (string message, params object[] args) =>
+			GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, args);
+	}
+
+	public class WaitForSeconds
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds (float seconds) => this.seconds = seconds;
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+
+		public Vector3 (float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		public static Vector3 Lerp (Vector3 a, Vector3 b, float t)
+		{
+			t = Math.Clamp (t, 0, 1);
+			return new Vector3 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+		}
+
+		public override string ToString () => $"({x:F2}, {y:F2}, {z:F2})";
+	}
+
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+
+		/// <summary>Turns z degrees about z, then x about x, then y about y.</summary>
+		public static Quaternion Euler (float x, float y, float z)
+		{
+			double half = Math.PI / 360;
+			double cx = Math.Cos (x * half), sx = Math.Sin (x * half);
+			double cy = Math.Cos (y * half), sy = Math.Sin (y * half);
+			double cz = Math.Cos (z * half), sz = Math.Sin (z * half);
+			return Unit (cy * sx * cz + sy * cx * sz, sy * cx * cz - cy * sx * sz,
+				cy * cx * sz - sy * sx * cz, cy * cx * cz + sy * sx * sz);
+		}
+
+		public static Quaternion Lerp (Quaternion a, Quaternion b, float t)
+		{
+			t = Math.Clamp (t, 0, 1);
+			return Unit (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
+		}
+
+		static Quaternion Unit (double x, double y, double z, double w)
+		{
+			double n = Math.Sqrt (x * x + y * y + z * z + w * w);
+			return new Quaternion { x = (float)(x / n), y = (float)(y / n), z = (float)(z / n), w = (float)(w / n) };
+		}
+	}
+
+	public static class Mathf
+	{
+		public static float Sin (float f) => (float)Math.Sin (f);
+
+		public static float Cos (float f) => (float)Math.Cos (f);
+	}
+
+	public static class Time
+	{
+		public static float deltaTime { get; internal set; }
+
+		public static float realtimeSinceStartup => (float)Engine.clock;
+	}
+
+	public static class Debug
+	{
+		public static void Log (object message) => Engine.Print ($"{message}");
+	}
+
+	public class Animator : Component
+	{
+		static readonly Dictionary<int, string> states = new Dictionary<int, string> ();
+
+		public static int StringToHash (string name)
+		{
+			states[name.GetHashCode ()] = name;
+			return name.GetHashCode ();
+		}
+
+		public void SetTrigger (int id) => Engine.Print ($"{gameObject.name} triggers {states[id]}");
+
+		public void Play (string stateName) => Engine.Print ($"{gameObject.name} plays animation {stateName}");
+	}
+
+	public class Animation : Component
+	{
+		public void Play (string animation) => Engine.Print ($"{gameObject.name} plays animation {animation}");
+	}
+
+	public class AudioSource : Component
+	{
+		public void PlayOneShot (AudioClip clip) => Engine.Print ($"{gameObject.name} plays clip {clip.name}");
+	}
+
+	public class AudioClip : Object
+	{
+	}
+
+	public class Collider : Component
+	{
+		public bool isTrigger;
+	}
+
+	public class Collision
+	{
+		public GameObject gameObject { get; }
+
+		internal Collision (GameObject other) => gameObject = other;
+	}
+
+	public static class Application
+	{
+		/// <summary>Loads level <paramref name="index"/> at the end of the frame.</summary>
+		public static void LoadLevel (int index) => Engine.nextLevel = index;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Text : Component
+	{
+		string shown;
+
+		public string text {
+			get => shown;
+			set {
+				if (value != shown)
+					Engine.Print ($"{gameObject.name} shows {value}");
+				shown = value;
+			}
+		}
+	}
+}
