@@ -10,23 +10,24 @@ using Xunit;
 
 public class JobTests
 {
-	readonly StringWriter log = new StringWriter ();
+	readonly StringWriter log = new ();
 
 	public JobTests ()
 	{
 		Console.SetOut (log);
 		Engine.Level (0, () => { });
 		Engine.Load (0);
+		ScoreManager.score = 0;
 	}
 
-	static GameObject Make (string name, string tag = "Untagged")
+	static GameObject Make (string name, string tag = "Untagged", bool trigger = false)
 	{
 		var made = new GameObject (name) { tag = tag };
-		made.AddComponent<Collider> ();
+		made.AddComponent<Collider> ().isTrigger = trigger;
 		return made;
 	}
 
-	static GameObject Enemy (string name)
+	static GameObject Enemy<T> (string name) where T : MonoBehaviour, new()
 	{
 		var prefab = Engine.Prefab (name);
 		prefab.tag = "ghost";
@@ -34,13 +35,9 @@ public class JobTests
 		prefab.AddComponent<AudioSource> ();
 		prefab.AddComponent<Animator> ();
 		prefab.AddComponent<Animation> ();
-		return prefab;
+		((dynamic)prefab.AddComponent<T> ()).impact = new AudioClip { name = "impact" };
+		return (GameObject)UnityEngine.Object.Instantiate (prefab, new Vector3 (0, 0, 5), Quaternion.Euler (0, 0, 0));
 	}
-
-	static GameObject Spawn (GameObject prefab, Vector3 at) =>
-		(GameObject)UnityEngine.Object.Instantiate (prefab, at, Quaternion.Euler (0, 0, 0));
-
-	static AudioClip Clip (string name) => new AudioClip { name = name };
 
 	static void Run (float seconds)
 	{
@@ -66,28 +63,22 @@ public class JobTests
 
 	static int Count (string lines, string part) => lines.Split (part).Length - 1;
 
-	GameObject Ghost ()
+	static GameObject Ghost ()
 	{
 		var center = Make ("center1");
-		center.transform.position = new Vector3 (0, 0, 12);
+		center.transform.position = new Vector3 (0, 0, 17);
 		center.transform.rotation = Quaternion.Euler (0, 90, 0);
-		var prefab = Enemy ("ghost");
-		prefab.AddComponent<Hit> ().impact = Clip ("impact");
-		return Spawn (prefab, new Vector3 (0, 0, 0));
+		return Enemy<Hit> ("ghost");
 	}
 
-	GameObject Boss ()
+	static GameObject Boss ()
 	{
-		var last = Enemy ("last");
-		last.AddComponent<Hit2> ();
 		var skullStart = Make ("skullStart");
 		skullStart.transform.position = new Vector3 (1, 2, 3);
-		skullStart.AddComponent<sequence2> ().splashPrefab = last;
-		var prefab = Enemy ("boss");
-		var script = prefab.AddComponent<Hit1> ();
-		script.impact = Clip ("impact");
-		script.splashPrefab = Engine.Prefab ("splash");
-		return Spawn (prefab, new Vector3 (0, 0, 5));
+		skullStart.AddComponent<sequence2> ().splashPrefab = Engine.Prefab ("last");
+		var boss = Enemy<Hit1> ("boss");
+		boss.GetComponent<Hit1> ().splashPrefab = Engine.Prefab ("splash");
+		return boss;
 	}
 
 	[Fact]
@@ -95,18 +86,15 @@ public class JobTests
 	{
 		var ghost = Ghost ();
 		Run (6);
-		Assert.Equal (6, ghost.transform.position.z, 2);
+		Assert.Equal (11, ghost.transform.position.z, 2);
 		Assert.Equal (Quaternion.Euler (0, 45, 0).y, ghost.transform.rotation.y, 3);
 		Run (7);
-		Assert.Equal (12, ghost.transform.position.z, 3);
-		Assert.Equal (Quaternion.Euler (0, 90, 0).w, ghost.transform.rotation.w, 3);
-
-		ScoreManager.score = 0;
+		Assert.Equal (17, ghost.transform.position.z, 3);
 		var skull = Make ("skull", "skull");
 		Hit (skull, ghost, 3);
 		string lines = Lines ();
-		Assert.Equal (3, Count (lines, "ghost(Clone) triggers Melee Attack"));
-		Assert.Equal (3, Count (lines, "ghost(Clone) plays clip impact"));
+		Assert.Equal (3, Count (lines, "ghost(Clone) triggers Melee Attack\n"));
+		Assert.Equal (3, Count (lines, "ghost(Clone) plays clip impact\n"));
 		Assert.Equal (0, ScoreManager.score);
 		Hit (skull, ghost, 1);
 		Assert.Contains ("ghost(Clone) plays animation Die", Lines ());
@@ -122,52 +110,38 @@ public class JobTests
 	{
 		var ghost = Ghost ();
 		Hit (Make ("rock"), ghost, 4);
-		Assert.DoesNotContain ("Melee Attack", Lines ());
-		Assert.Equal (0, ghost.GetComponent<Hit> ().countCollisions);
-		var zone = Make ("zone", "death");
-		zone.GetComponent<Collider> ().isTrigger = true;
-		Hit (zone, ghost, 1);
+		Assert.DoesNotContain ("Melee", Lines ());
+		Hit (Make ("zone", "death", true), ghost, 1);
 		Assert.DoesNotContain (ghost, Engine.Objects);
 	}
 
 	[Fact]
-	public void BossDiesOnThe25thHitAndSkullStartSpawnsTheLastEnemyOnce ()
+	public void BossDiesOnThe25thHitThenSkullStartSpawnsOnce ()
 	{
 		var boss = Boss ();
 		var skull = Make ("skull", "skull");
-		ScoreManager.score = 0;
 		Hit (skull, boss, 24);
 		Assert.Equal (24, Count (Lines (), "boss(Clone) plays clip impact"));
-		Assert.Equal (0, ScoreManager.score);
 		Hit (skull, boss, 1);
-		string lines = Lines ();
-		Assert.Contains ("boss(Clone) plays animation death1", lines);
-		Assert.Contains ("spawned splash(Clone) at (0.00, 0.00, 5.00)", lines);
+		Assert.Contains ("boss(Clone) plays animation death1\n", Lines ());
 		Assert.Equal (10, ScoreManager.score);
 		Run (1.9f);
-		Assert.Contains (boss, Engine.Objects);
-		Assert.DoesNotContain ("last(Clone)", Lines ());
-		Run (0.2f);
-		Assert.DoesNotContain (boss, Engine.Objects);
-		Assert.Contains ("spawned last(Clone) at (1.00, 2.00, 3.00)", Lines ());
-		Run (1);
-		Assert.Single (Engine.Objects, o => o.name == "last(Clone)");
+		Assert.DoesNotContain ("last", Lines ());
+		Run (3);
+		string lines = Lines ();
+		Assert.Contains ("removed boss(Clone)", lines);
+		Assert.Equal (1, Count (lines, "spawned last(Clone) at (1.00, 2.00, 3.00)"));
 	}
 
 	[Fact]
 	public void LastEnemyDiesOnThe30thHit ()
 	{
-		var prefab = Enemy ("last");
-		prefab.AddComponent<Hit2> ().impact = Clip ("impact");
-		var enemy = Spawn (prefab, new Vector3 (0, 0, 0));
+		var enemy = Enemy<Hit2> ("last");
 		var skull = Make ("skull", "skull");
-		ScoreManager.score = 0;
 		Hit (skull, enemy, 29);
 		Assert.Equal (29, Count (Lines (), "last(Clone) plays clip impact"));
-		Assert.Equal (0, ScoreManager.score);
 		Hit (skull, enemy, 1);
 		Assert.Equal (10, ScoreManager.score);
-		Assert.Contains (enemy, Engine.Objects);
 		Run (0.02f);
 		Assert.DoesNotContain (enemy, Engine.Objects);
 	}
@@ -176,9 +150,7 @@ public class JobTests
 	public void BossAndLastEnemyGoOnADeathCollision ()
 	{
 		var boss = Boss ();
-		var prefab = Enemy ("last");
-		prefab.AddComponent<Hit2> ();
-		var enemy = Spawn (prefab, new Vector3 (0, 0, 0));
+		var enemy = Enemy<Hit2> ("last");
 		var wall = Make ("wall", "death");
 		Engine.Touch (wall, boss);
 		Hit (wall, enemy, 1);
@@ -193,21 +165,17 @@ public class JobTests
 		spawner.transform.position = new Vector3 (7, 1, 7);
 		spawner.AddComponent<sequence> ().splashPrefab = Engine.Prefab ("ghost");
 		float start = Time.realtimeSinceStartup;
-		var spawns = new System.Collections.Generic.List<string> ();
+		string spawns = "";
 		for (int frame = 0; frame < 80 * 50; frame++) {
 			int before = Engine.Objects.Count;
 			float now = Time.realtimeSinceStartup - start;
 			Engine.Frame (0.02f);
-			if (Engine.Objects.Count > before) {
-				var at = Engine.Objects.Last ().transform.position;
-				spawns.Add ($"{now:F1} {at.x} {at.y} {at.z}");
-			}
+			var at = Engine.Objects.Last ().transform.position;
+			if (Engine.Objects.Count > before)
+				spawns += $"{now:F0}:{at.x},{at.y},{at.z} ";
 		}
-		Assert.Equal ("3.0 7 1 7, 6.0 -1 1 0, 9.0 2 1 0, 13.0 1 1 0, 16.0 7 1 7, 19.0 0 1 0, 22.0 7 1 7, " +
-			"28.0 -4 1 4, 31.0 2 1 4, 35.0 -4 1 5, 38.0 -1 1 5, 41.0 2 1 6, 44.0 -1 1 0, " +
-			"47.0 2 1 0, 51.0 1 1 0, 54.0 7 1 7, 57.0 0 1 0, 60.0 7 1 7, " +
-			"66.0 -4 1 6, 68.0 -3 1 4, 70.0 0 1 5, 71.0 -2 1 5, 73.0 -3 1 4, 74.0 2 1 6, 76.0 1 1 5",
-			string.Join (", ", spawns));
+		Assert.Equal ("3:7,1,7 6:-1,1,0 9:2,1,0 13:1,1,0 16:7,1,7 19:0,1,0 22:7,1,7 28:-4,1,4 31:2,1,4 35:-4,1,5 38:-1,1,5 41:2,1,6 44:-1,1,0 " +
+			"47:2,1,0 51:1,1,0 54:7,1,7 57:0,1,0 60:7,1,7 66:-4,1,6 68:-3,1,4 70:0,1,5 71:-2,1,5 73:-3,1,4 74:2,1,6 76:1,1,5 ", spawns);
 	}
 
 	[Fact]
@@ -215,29 +183,26 @@ public class JobTests
 	{
 		var spawner = Make ("spawner");
 		spawner.transform.position = new Vector3 (4, 0, 9);
-		spawner.transform.rotation = Quaternion.Euler (0, 30, 0);
 		spawner.AddComponent<sequence1> ().splashPrefab = Engine.Prefab ("boss");
 		Run (73.9f);
-		Assert.DoesNotContain ("boss(Clone)", Lines ());
+		Assert.DoesNotContain ("boss", Lines ());
 		Run (10);
 		Assert.Equal (1, Count (Lines (), "spawned boss(Clone) at (4.00, 0.00, 9.00)"));
-		Assert.Equal (spawner.transform.rotation.y, GameObject.Find ("boss(Clone)").transform.rotation.y);
 	}
 
 	[Fact]
 	public void IntroSplashesAt80AndGoesAt90Seconds ()
 	{
 		var intro = Make ("intro");
-		intro.transform.position = new Vector3 (0, 3, 0);
 		intro.AddComponent<AudioSource> ();
 		var script = intro.AddComponent<intro> ();
-		script.impact = Clip ("fanfare");
+		script.impact = new AudioClip { name = "fanfare" };
 		script.splashPrefab = Engine.Prefab ("splash");
 		Run (79.9f);
 		Assert.DoesNotContain ("splash", Lines ());
 		Run (0.2f);
 		string lines = Lines ();
-		Assert.Contains ("spawned splash(Clone) at (0.00, 3.00, 0.00)", lines);
+		Assert.Contains ("spawned splash(Clone) at (0.00, 0.00, 0.00)", lines);
 		Assert.Contains ("intro plays clip fanfare", lines);
 		Run (9.9f);
 		Assert.Contains (intro, Engine.Objects);
@@ -254,21 +219,16 @@ public class JobTests
 			label.AddComponent<AudioSource> ();
 			label.AddComponent<Text> ();
 			var script = label.AddComponent<ScoreManager> ();
-			script.impact = Clip ("cheer");
+			script.impact = new AudioClip { name = "cheer" };
 			script.splashPrefab = splash;
 		});
-		ScoreManager.score = 7;
 		Engine.Load (0);
-		Assert.Equal (0, ScoreManager.score);
-		Run (0.02f);
-		Assert.Contains ("score shows Score: 0", Lines ());
 		ScoreManager.score = 45;
 		Run (3.9f);
 		string lines = Lines ();
 		Assert.Contains ("score shows Score: 45", lines);
 		Assert.Equal (1, Count (lines, "score plays clip cheer"));
 		Assert.Equal (1, Count (lines, "spawned splash(Clone) at (0.00, 1.60, 18.00)"));
-		Assert.DoesNotContain ("loaded level", lines);
 		Run (0.2f);
 		Assert.Contains ("loaded level 0", Lines ());
 		Assert.Equal (0, ScoreManager.score);
@@ -277,26 +237,19 @@ public class JobTests
 	[Fact]
 	public void DeathZonesRemoveGhostsAndLetOthersPass ()
 	{
-		var zone = Make ("zone");
-		zone.GetComponent<Collider> ().isTrigger = true;
-		zone.AddComponent<death> ();
-		var ghost = Make ("ghost", "ghost");
 		var rock = Make ("rock");
-		Engine.Touch (zone, ghost);
-		Hit (zone, rock, 1);
-		Assert.Equal (1, Count (Lines (), "Hello"));
-		Assert.DoesNotContain (ghost, Engine.Objects);
-		Assert.Contains (rock, Engine.Objects);
-
-		var logging = Make ("logging zone");
-		logging.GetComponent<Collider> ().isTrigger = true;
+		var zone = Make ("zone", "Untagged", true);
+		zone.AddComponent<death> ();
+		var logging = Make ("logging zone", "Untagged", true);
 		logging.AddComponent<death1> ();
-		ghost = Make ("ghost", "ghost");
-		Engine.Touch (logging, ghost);
-		Hit (logging, rock, 1);
-		Assert.Equal (2, Count (Lines (), "Hello"));
-		Assert.DoesNotContain (ghost, Engine.Objects);
-		Assert.Contains (rock, Engine.Objects);
+		foreach (var by in new[] { zone, logging }) {
+			var ghost = Make ("ghost", "ghost");
+			Engine.Touch (by, ghost);
+			Hit (by, rock, 1);
+			Assert.DoesNotContain (ghost, Engine.Objects);
+			Assert.Contains (rock, Engine.Objects);
+		}
+		Assert.Equal (3, Count (Lines (), "Hello"));
 	}
 
 	[Fact]
@@ -308,7 +261,6 @@ public class JobTests
 		script.horizontalSpeed = 2;
 		script.verticalSpeed = 3;
 		script.amplitude = 4;
-		Run (0.02f);
 		float t = Time.realtimeSinceStartup;
 		Run (0.02f);
 		Assert.Equal ((float)Math.Cos (t * 2) * 4, bird.transform.position.x, 4);

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	/// <summary>The host's side: prefabs, levels, contacts and the frame loop.</summary>
+	// The host's side: prefabs, levels, contacts and the frame loop.
 	public static class Engine
 	{
 		class Routine
@@ -20,24 +20,22 @@ namespace UnityEngine
 			public int frame;
 		}
 
-		internal static readonly List<GameObject> objects = new List<GameObject> ();
-		internal static readonly List<GameObject> doomed = new List<GameObject> ();
+		internal static readonly List<GameObject> objects = new ();
+		internal static readonly List<GameObject> doomed = new ();
 		internal static int? nextLevel;
 		internal static double clock;
-		static readonly List<(GameObject, GameObject)> contacts = new List<(GameObject, GameObject)> ();
-		static readonly List<Routine> routines = new List<Routine> ();
-		static readonly Dictionary<int, Action> levels = new Dictionary<int, Action> ();
+		static readonly List<(GameObject, GameObject)> contacts = new ();
+		static readonly List<Routine> routines = new ();
+		static readonly Dictionary<int, Action> levels = new ();
 		static int frame;
 
-		/// <summary>The live objects of the running level.</summary>
 		public static IReadOnlyList<GameObject> Objects => objects;
 
-		/// <summary>An object kept out of the level: no messages, not found by Find, kept through level loads.</summary>
+		// An object kept out of the level: no messages, not found by Find, kept through level loads.
 		public static GameObject Prefab (string name) => new GameObject (name, false);
 
 		public static void Level (int index, Action build) => levels[index] = build;
 
-		/// <summary>Removes every live object and builds level <paramref name="index"/>.</summary>
 		public static void Load (int index)
 		{
 			objects.Clear ();
@@ -49,10 +47,9 @@ namespace UnityEngine
 			levels[index] ();
 		}
 
-		/// <summary>Says that two objects touch; both get the message in the next frame's physics step.</summary>
+		// Two objects touch: both get the message in the next frame's physics step.
 		public static void Touch (GameObject a, GameObject b) => contacts.Add ((a, b));
 
-		/// <summary>Runs one frame, <paramref name="seconds"/> long.</summary>
 		public static void Frame (float seconds)
 		{
 			frame++;
@@ -115,7 +112,6 @@ namespace UnityEngine
 	{
 		public string name { get; set; }
 
-		/// <summary>A live copy of a GameObject named "name(Clone)", its components' fields copied.</summary>
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
 			var source = (GameObject)original;
@@ -130,13 +126,12 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// <summary>Removes a GameObject at the end of the frame, with its coroutines.</summary>
 		public static void Destroy (Object obj) => Engine.doomed.Add ((GameObject)obj);
 	}
 
 	public class GameObject : Object
 	{
-		internal readonly List<Component> components = new List<Component> ();
+		internal readonly List<Component> components = new ();
 
 		public string tag { get; set; } = "Untagged";
 
@@ -196,7 +191,6 @@ namespace UnityEngine
 
 		public void StartCoroutine (IEnumerator routine) => Engine.Step (this, routine);
 
-		/// <summary>Calls this script's method of that name, private ones too, where it has one.</summary>
 		internal void Send (string message, params object[] args) =>
 			GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, args);
 	}
@@ -232,7 +226,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 
-		/// <summary>Turns z degrees about z, then x about x, then y about y.</summary>
+		// Turns z degrees about z, then x about x, then y about y.
 		public static Quaternion Euler (float x, float y, float z)
 		{
 			double half = Math.PI / 360;
@@ -277,7 +271,7 @@ namespace UnityEngine
 
 	public class Animator : Component
 	{
-		static readonly Dictionary<int, string> states = new Dictionary<int, string> ();
+		static readonly Dictionary<int, string> states = new ();
 
 		public static int StringToHash (string name)
 		{
@@ -318,7 +312,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>Loads level <paramref name="index"/> at the end of the frame.</summary>
 		public static void LoadLevel (int index) => Engine.nextLevel = index;
 	}
 }
