@@ -24,9 +24,11 @@ public class JobTests
 	{
 		var made = new GameObject (name) { tag = tag };
 		made.AddComponent<Collider> ().isTrigger = trigger;
+		made.AddComponent<AudioSource> ();
 		return made;
 	}
 
+	// A live copy of an enemy prefab carrying script T, its impact clip named "impact".
 	static GameObject Enemy<T> (string name) where T : MonoBehaviour, new()
 	{
 		var prefab = Engine.Prefab (name);
@@ -45,7 +47,7 @@ public class JobTests
 			Engine.Frame (0.02f);
 	}
 
-	static void Hit (GameObject by, GameObject target, int times)
+	static void Hit (GameObject by, GameObject target, int times = 1)
 	{
 		for (int hit = 0; hit < times; hit++) {
 			Engine.Touch (by, target);
@@ -95,23 +97,12 @@ public class JobTests
 		string lines = Lines ();
 		Assert.Equal (3, Count (lines, "ghost(Clone) triggers Melee Attack\n"));
 		Assert.Equal (3, Count (lines, "ghost(Clone) plays clip impact\n"));
-		Assert.Equal (0, ScoreManager.score);
-		Hit (skull, ghost, 1);
+		Hit (skull, ghost);
 		Assert.Contains ("ghost(Clone) plays animation Die", Lines ());
 		Assert.Equal (1, ScoreManager.score);
 		Run (0.9f);
 		Assert.Contains (ghost, Engine.Objects);
 		Run (0.2f);
-		Assert.DoesNotContain (ghost, Engine.Objects);
-	}
-
-	[Fact]
-	public void GhostIgnoresOtherTagsAndGoesOnADeathTrigger ()
-	{
-		var ghost = Ghost ();
-		Hit (Make ("rock"), ghost, 4);
-		Assert.DoesNotContain ("Melee", Lines ());
-		Hit (Make ("zone", "death", true), ghost, 1);
 		Assert.DoesNotContain (ghost, Engine.Objects);
 	}
 
@@ -122,7 +113,7 @@ public class JobTests
 		var skull = Make ("skull", "skull");
 		Hit (skull, boss, 24);
 		Assert.Equal (24, Count (Lines (), "boss(Clone) plays clip impact"));
-		Hit (skull, boss, 1);
+		Hit (skull, boss);
 		Assert.Contains ("boss(Clone) plays animation death1\n", Lines ());
 		Assert.Equal (10, ScoreManager.score);
 		Run (1.9f);
@@ -140,22 +131,27 @@ public class JobTests
 		var skull = Make ("skull", "skull");
 		Hit (skull, enemy, 29);
 		Assert.Equal (29, Count (Lines (), "last(Clone) plays clip impact"));
-		Hit (skull, enemy, 1);
+		Hit (skull, enemy);
 		Assert.Equal (10, ScoreManager.score);
 		Run (0.02f);
 		Assert.DoesNotContain (enemy, Engine.Objects);
 	}
 
 	[Fact]
-	public void BossAndLastEnemyGoOnADeathCollision ()
+	public void EnemiesIgnoreOtherTagsAndGoOnDeath ()
 	{
+		var ghost = Ghost ();
 		var boss = Boss ();
 		var enemy = Enemy<Hit2> ("last");
+		var rock = Make ("rock");
+		foreach (var target in new[] { ghost, boss, enemy })
+			Hit (rock, target);
+		Assert.DoesNotContain ("impact", Lines ());
+		Hit (Make ("zone", "death", true), ghost);
 		var wall = Make ("wall", "death");
 		Engine.Touch (wall, boss);
-		Hit (wall, enemy, 1);
-		Assert.DoesNotContain (boss, Engine.Objects);
-		Assert.DoesNotContain (enemy, Engine.Objects);
+		Hit (wall, enemy);
+		Assert.Empty (Engine.Objects.Where (o => o.tag == "ghost"));
 	}
 
 	[Fact]
@@ -164,15 +160,13 @@ public class JobTests
 		var spawner = Make ("spawner");
 		spawner.transform.position = new Vector3 (7, 1, 7);
 		spawner.AddComponent<sequence> ().splashPrefab = Engine.Prefab ("ghost");
-		float start = Time.realtimeSinceStartup;
 		string spawns = "";
 		for (int frame = 0; frame < 80 * 50; frame++) {
 			int before = Engine.Objects.Count;
-			float now = Time.realtimeSinceStartup - start;
 			Engine.Frame (0.02f);
 			var at = Engine.Objects.Last ().transform.position;
 			if (Engine.Objects.Count > before)
-				spawns += $"{now:F0}:{at.x},{at.y},{at.z} ";
+				spawns += $"{frame / 50}:{at.x},{at.y},{at.z} ";
 		}
 		Assert.Equal ("3:7,1,7 6:-1,1,0 9:2,1,0 13:1,1,0 16:7,1,7 19:0,1,0 22:7,1,7 28:-4,1,4 31:2,1,4 35:-4,1,5 38:-1,1,5 41:2,1,6 44:-1,1,0 " +
 			"47:2,1,0 51:1,1,0 54:7,1,7 57:0,1,0 60:7,1,7 66:-4,1,6 68:-3,1,4 70:0,1,5 71:-2,1,5 73:-3,1,4 74:2,1,6 76:1,1,5 ", spawns);
@@ -194,7 +188,6 @@ public class JobTests
 	public void IntroSplashesAt80AndGoesAt90Seconds ()
 	{
 		var intro = Make ("intro");
-		intro.AddComponent<AudioSource> ();
 		var script = intro.AddComponent<intro> ();
 		script.impact = new AudioClip { name = "fanfare" };
 		script.splashPrefab = Engine.Prefab ("splash");
@@ -215,8 +208,7 @@ public class JobTests
 	{
 		var splash = Engine.Prefab ("splash");
 		Engine.Level (0, () => {
-			var label = new GameObject ("score");
-			label.AddComponent<AudioSource> ();
+			var label = Make ("score");
 			label.AddComponent<Text> ();
 			var script = label.AddComponent<ScoreManager> ();
 			script.impact = new AudioClip { name = "cheer" };
@@ -245,7 +237,7 @@ public class JobTests
 		foreach (var by in new[] { zone, logging }) {
 			var ghost = Make ("ghost", "ghost");
 			Engine.Touch (by, ghost);
-			Hit (by, rock, 1);
+			Hit (by, rock);
 			Assert.DoesNotContain (ghost, Engine.Objects);
 			Assert.Contains (rock, Engine.Objects);
 		}

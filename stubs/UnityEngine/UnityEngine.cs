@@ -12,13 +12,7 @@ namespace UnityEngine
 	// The host's side: prefabs, levels, contacts and the frame loop.
 	public static class Engine
 	{
-		class Routine
-		{
-			public MonoBehaviour owner;
-			public IEnumerator steps;
-			public double due;
-			public int frame;
-		}
+		record Routine (MonoBehaviour owner, IEnumerator steps, double due, int frame);
 
 		internal static readonly List<GameObject> objects = new ();
 		internal static readonly List<GameObject> doomed = new ();
@@ -62,14 +56,18 @@ namespace UnityEngine
 				script.Send ("FixedUpdate");
 			foreach (var (a, b) in contacts.Where (c => objects.Contains (c.Item1) && objects.Contains (c.Item2))) {
 				bool trigger = a.GetComponent<Collider> ().isTrigger || b.GetComponent<Collider> ().isTrigger;
-				Contact (a, b, trigger);
-				Contact (b, a, trigger);
+				foreach (var (self, other) in new[] { (a, b), (b, a) })
+					foreach (var script in self.components.OfType<MonoBehaviour> ().ToList ())
+						script.Send (trigger ? "OnTriggerEnter" : "OnCollisionEnter",
+							trigger ? other.GetComponent<Collider> () : new Collision (other));
 			}
 			contacts.Clear ();
 			foreach (var script in Scripts ())
 				script.Send ("Update");
-			foreach (var routine in routines.Where (r => r.frame < frame && clock + 1e-4 >= r.due).ToList ())
-				Step (routine);
+			foreach (var routine in routines.Where (r => r.frame < frame && clock + 1e-4 >= r.due).ToList ()) {
+				routines.Remove (routine);
+				Step (routine.owner, routine.steps);
+			}
 			foreach (var gone in doomed.Distinct ().Where (objects.Contains).ToList ()) {
 				objects.Remove (gone);
 				routines.RemoveAll (r => r.owner.gameObject == gone);
@@ -83,29 +81,14 @@ namespace UnityEngine
 
 		internal static void Print (string line) => Console.WriteLine ($"{clock,7:F2}  {line}");
 
-		internal static void Step (MonoBehaviour owner, IEnumerator steps) => Step (new Routine { owner = owner, steps = steps });
-
-		static void Step (Routine routine)
+		// Runs a coroutine to its next yield, then waits the seconds it yields (0: the next frame).
+		internal static void Step (MonoBehaviour owner, IEnumerator steps)
 		{
-			routines.Remove (routine);
-			if (!routine.steps.MoveNext ())
-				return;
-			routine.due = clock + ((routine.steps.Current as WaitForSeconds)?.seconds ?? 0);
-			routine.frame = frame;
-			routines.Add (routine);
+			if (steps.MoveNext ())
+				routines.Add (new Routine (owner, steps, clock + ((steps.Current as WaitForSeconds)?.seconds ?? 0), frame));
 		}
 
 		static List<MonoBehaviour> Scripts () => objects.SelectMany (o => o.components.OfType<MonoBehaviour> ()).ToList ();
-
-		static void Contact (GameObject self, GameObject other, bool trigger)
-		{
-			foreach (var script in self.components.OfType<MonoBehaviour> ().ToList ()) {
-				if (trigger)
-					script.Send ("OnTriggerEnter", other.GetComponent<Collider> ());
-				else
-					script.Send ("OnCollisionEnter", new Collision (other));
-			}
-		}
 	}
 
 	public class Object
