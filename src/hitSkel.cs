@@ -14,6 +14,7 @@ public class hitSkel : MonoBehaviour {
 	
 	void OnCollisionEnter (Collision col) {
 		if (col.gameObject.tag == "ghost") {
+			audio.PlayOneShot (impact);
 		}
 	}
 }

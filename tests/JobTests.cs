@@ -245,6 +245,17 @@ public class JobTests
 	}
 
 	[Fact]
+	public void SkullPlaysItsClipOnGhostsOnly ()
+	{
+		var skull = Make ("skull", "skull");
+		skull.AddComponent<hitSkel> ().impact = new AudioClip { name = "crack" };
+		Hit (skull, Make ("rock"));
+		Assert.DoesNotContain ("crack", Lines ());
+		Hit (skull, Make ("ghost", "ghost"));
+		Assert.Contains ("skull plays clip crack", Lines ());
+	}
+
+	[Fact]
 	public void BirdSwaysAboutTheOriginAndKeepsItsDepth ()
 	{
 		var bird = Make ("bird");
