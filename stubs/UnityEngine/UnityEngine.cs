@@ -48,11 +48,11 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.deltaTime = seconds;
-			foreach (var script in Scripts ().Where (s => !s.started)) {
+			foreach (var script in Scripts (false)) {
 				script.started = true;
 				script.Send ("Start");
 			}
-			foreach (var script in Scripts ())
+			foreach (var script in Scripts (true))
 				script.Send ("FixedUpdate");
 			foreach (var (a, b) in contacts.Where (c => objects.Contains (c.Item1) && objects.Contains (c.Item2))) {
 				bool trigger = a.GetComponent<Collider> ().isTrigger || b.GetComponent<Collider> ().isTrigger;
@@ -62,7 +62,7 @@ namespace UnityEngine
 							trigger ? other.GetComponent<Collider> () : new Collision (other));
 			}
 			contacts.Clear ();
-			foreach (var script in Scripts ())
+			foreach (var script in Scripts (true))
 				script.Send ("Update");
 			foreach (var routine in routines.Where (r => r.frame < frame && clock + 1e-4 >= r.due).ToList ()) {
 				routines.Remove (routine);
@@ -88,7 +88,8 @@ namespace UnityEngine
 				routines.Add (new Routine (owner, steps, clock + ((steps.Current as WaitForSeconds)?.seconds ?? 0), frame));
 		}
 
-		static List<MonoBehaviour> Scripts () => objects.SelectMany (o => o.components.OfType<MonoBehaviour> ()).ToList ();
+		static List<MonoBehaviour> Scripts (bool started) =>
+			objects.SelectMany (o => o.components.OfType<MonoBehaviour> ()).Where (s => s.started == started).ToList ();
 	}
 
 	public class Object
