@@ -259,8 +259,9 @@ namespace UnityEngine
 
 		public static int StringToHash (string name)
 		{
-			states[name.GetHashCode ()] = name;
-			return name.GetHashCode ();
+			int hash = name.GetHashCode ();
+			states[hash] = name;
+			return hash;
 		}
 
 		public void SetTrigger (int id) => Engine.Print ($"{gameObject.name} triggers {states[id]}");
