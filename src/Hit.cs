@@ -10,7 +10,7 @@ public class Hit : MonoBehaviour
 {
     public GameObject splashPrefab;
     Animator anim;
-    private int jumpHash = Animator.StringToHash("Melee Attack");
+    private int meleeAttackHash = Animator.StringToHash("Melee Attack");
     private int dieHash = Animator.StringToHash("Die");
     public UnityEngine.Transform target;
     public float speed;
@@ -69,7 +69,7 @@ public class Hit : MonoBehaviour
         
         if(col.gameObject.tag == "skull"){
             
-            anim.SetTrigger(jumpHash);
+            anim.SetTrigger(meleeAttackHash);
             audio.PlayOneShot(impact);
             countCollisions ++;
             // Uses == so the death sequence starts only once, on the fourth hit.
