@@ -1,4 +1,4 @@
-// The jobs of shared/JOBS.md, each through the game's scripts on the engine stand-in.
+// The game's scripts, each run on the engine stand-in the way the engine runs it.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,11 +8,11 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-public class JobTests
+public class ScriptTests
 {
 	readonly StringWriter log = new ();
 
-	public JobTests ()
+	public ScriptTests ()
 	{
 		Console.SetOut (log);
 		Engine.Level (0, () => { });
