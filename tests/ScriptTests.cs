@@ -151,7 +151,7 @@ public class ScriptTests
 		var wall = Make ("wall", "death");
 		Engine.Touch (wall, boss);
 		Hit (wall, enemy);
-		Assert.Empty (Engine.Objects.Where (o => o.tag == "ghost"));
+		Assert.DoesNotContain (Engine.Objects, o => o.tag == "ghost");
 	}
 
 	[Fact]
